@@ -642,11 +642,13 @@ public class RallyGameManager : MonoBehaviour
                 break;
 
             case "machineGunShootingPressed":
-
+                isMachineGunShooting = true;
+                co = StartCoroutine(MachineGunShooting());
                 break;
 
             case "machineGunShootingUnPressed":
-
+                isMachineGunShooting = false;
+                if (co != null) StopCoroutine(co);
                 break;
 
             case "pause":
@@ -718,6 +720,24 @@ public class RallyGameManager : MonoBehaviour
                 break;
         }
 
+    }
+
+    /// <summary>
+    /// Fires a machine-gun round from Weapon1 every 0.1 s while the fire button is held and
+    /// Gun.AmmoIn lasts; each round spends one.
+    /// </summary>
+    IEnumerator MachineGunShooting()
+    {
+        Transform weapon = Player.transform.FindChild("Shooter").FindChild("FPSmain").FindChild("Weapon1");
+        while (isMachineGunShooting && _dataContainer.Weapon.AmmoIn > 0)
+        {
+            GameObject fire = Instantiate(_machineGunData.bullet, weapon.position, weapon.rotation) as GameObject;
+            fire.GetComponent<BulletBehaviour>()._bulletType = BulletBehaviour.bulletType.MachineGunBullet;
+            fire.GetComponent<Rigidbody>().AddForce(weapon.forward * 1000);
+            Destroy(fire, 3);
+            _dataContainer.Weapon.AmmoIn--;
+            yield return new WaitForSeconds(0.1f);
+        }
     }
 
     /// <summary>
