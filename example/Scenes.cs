@@ -80,7 +80,7 @@ public static class Scenes
         Model(bike, "stunt 2", "stunt 3", "stunt 4", "stunt 5", Leans[0], Leans[1], Leans[2], Leans[3]);
         Box(bike, 1);
         bike.AddComponent<LiveMenuBike>().waypoints = Route("MenuLoop", 0, 20, 20, 20, 20, 0, 0, 0);
-        Box(Obj("LeftTurn", null, 0, 10), 2, true).tag = "L_turn";
+        Box(Obj("LeftTurn", null, 0, 15), 2, true).tag = "L_turn";
         Box(Obj("RightTurn", null, 20, 10), 2, true).tag = "R_turn";
         var cam = Obj("Camera", null, 0, -10).AddComponent<LiveCam>();
         cam.Bike = bike;

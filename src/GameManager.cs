@@ -37,6 +37,8 @@ public class GameManager : MonoBehaviour
         // Resets the time scale, as Fail or Pause could have left it at 0 before a reload.
         Time.timeScale = 1f;
         _GameData.PLapses = 0;
+        // DirectionIndicator shows the finish line from lapsCount; this race's laps are LevelNo.
+        _GameData.lapsCount = _GameData.LevelNo;
         _GameData.ELapses_Bike1 = 0;
         _GameData.ELapses_Bike2 = 0;
         _GameData.ELapses_Bike3 = 0;
