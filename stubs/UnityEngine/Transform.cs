@@ -22,7 +22,7 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
 
         /// <summary>Keeps the world pose, as Unity's SetParent does by default.</summary>
         public void SetParent(Transform newParent)
