@@ -72,7 +72,8 @@ public static class Host
         {
             GameObject bike = GameObject.FindGameObjectWithTag("Player");
             if (bike != ridden) { ridden = bike; rideTarget = 0; }
-            if (bike != null && bike.GetComponent<BikeControl>().enabled)
+            BikeControl control = bike != null ? bike.GetComponent<BikeControl>() : null;
+            if (control != null && control.enabled)
             {
                 Transform[] points = bike.GetComponent<DirectionIndicator>().waypoints;
                 Vector3 target = points[rideTarget].position;

@@ -100,6 +100,14 @@ public static class Scenes
     public static void Race()
     {
         var manager = Obj("GameManager").AddComponent<RallyGameManager>();
+        // The HUD canvas comes before the vehicles' own "Canvas" children, so GameObject.Find("Canvas") finds it.
+        var canvas = Obj("Canvas");
+        canvas.tag = "canvas";
+        var control = Obj("Control", canvas.transform);
+        var power = UI<Image>("power", control.transform);
+        var slider = UI<Slider>("Speed", control.transform);
+        slider.value = 0.2f;
+
         var tracks = new Transform[5];
         for (int i = 0; i < 5; i++) tracks[i] = Obj("Track" + (i + 1), manager.transform).transform;
         float[] heli = { 0, 100, 40, 100, 40, -10, 0, -10 }, ground = { 0, 60, 30, 60, 30, 0, 0, 0 }, lane = { -5, 60, 30, 60, 30, -5, -5, -5 };
@@ -170,13 +178,6 @@ public static class Scenes
         carAi.wait4start = 5;
         carAi.speed = 6;
         carAi.healthBar = HealthBar(car);
-
-        var canvas = Obj("Canvas");
-        canvas.tag = "canvas";
-        var control = Obj("Control", canvas.transform);
-        var power = UI<Image>("power", control.transform);
-        var slider = UI<Slider>("Speed", control.transform);
-        slider.value = 0.2f;
 
         var player = manager.Player = Obj("Player", null, 0, -10);
         player.tag = "Player";

@@ -240,7 +240,7 @@ public class RaceTests : Play
         Engine.Step();
         Assert.True(Find("HealthStore").activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        Host.Click("GameManager", "RegainLife");
+        Assert.DoesNotContain("Exception", Log(() => Host.Click("GameManager", "RegainLife")));
         Assert.Equal(50f, Heli.health);
         Assert.Equal(0.5f, Find("power").GetComponent<Image>().fillAmount);
         Assert.Equal(1f, Time.timeScale);
