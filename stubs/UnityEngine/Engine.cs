@@ -17,9 +17,8 @@ namespace UnityEngine
         internal bool endOfFrame;
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public sealed class WaitForEndOfFrame { }
 
     /// <summary>The host's side of the engine: scenes, resources, touches and the frame loop.</summary>
     public static class Engine
