@@ -13,11 +13,12 @@ public static class Host
 
     public static void Main(string[] args)
     {
-        if (args.Length == 0) { Console.WriteLine("usage: SCENE [LEVEL], then run S | click OBJECT METHOD [ARG] | swipe left|right|up|down | ride S | show OBJECT"); return; }
+        if (args.Length == 0) { Console.WriteLine("usage: SCENE [LEVEL], then run S | click OBJECT METHOD [ARG] | swipe left|right|up|down | ride S [back] | show OBJECT"); return; }
         Scenes.Register();
         if (args.Length > 1) Scenes.Data.LevelNo = int.Parse(args[1]);
         if (int.TryParse(args[0], out int index)) SceneManager.LoadScene(index);
         else SceneManager.LoadScene(args[0]);
+        Engine.Step();
         Engine.Step();
         string line;
         while ((line = Console.ReadLine()) != null) Command(line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries));
@@ -30,7 +31,10 @@ public static class Host
         switch (words[0])
         {
             case "run": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); break;
-            case "ride": Ride(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+            case "ride":
+                string[] ride = rest.Split(' ');
+                Ride(float.Parse(ride[0], CultureInfo.InvariantCulture), ride.Length > 1 && ride[1] == "back");
+                break;
             case "swipe": Swipe(rest); break;
             case "show": Show(rest); break;
             case "click":
@@ -65,9 +69,10 @@ public static class Host
         }
     }
 
-    /// <summary>The rider's part: the player bike goes along its track's waypoints while its BikeControl is enabled.</summary>
-    public static void Ride(float seconds)
+    /// <summary>The rider's part: the player bike goes along its track's waypoints while its BikeControl is enabled; back rides them in reverse from the player's current one.</summary>
+    public static void Ride(float seconds, bool back = false)
     {
+        if (back) { ridden = GameObject.FindGameObjectWithTag("Player"); rideTarget = DirectionIndicator.currPos; }
         for (int frame = (int)Math.Round(seconds / Engine.FrameTime); frame > 0; frame--)
         {
             GameObject bike = GameObject.FindGameObjectWithTag("Player");
@@ -77,7 +82,7 @@ public static class Host
             {
                 Transform[] points = bike.GetComponent<DirectionIndicator>().waypoints;
                 Vector3 target = points[rideTarget].position;
-                if (Vector3.Distance(bike.transform.position, target) < 0.5f) rideTarget = (rideTarget + 1) % points.Length;
+                if (Vector3.Distance(bike.transform.position, target) < 0.5f) rideTarget = (rideTarget + (back ? points.Length - 1 : 1)) % points.Length;
                 else
                 {
                     bike.transform.forward = target - bike.transform.position;
@@ -93,10 +98,15 @@ public static class Host
         foreach (GameObject go in Engine.Objects)
         {
             if (go.name != objectName) continue;
-            string line = go.name + ": active " + go.activeInHierarchy + ", position " + go.transform.position + ", layer " + go.layer;
+            string line = go.name + ": active " + go.activeInHierarchy + ", position " + go.transform.position + ", forward " + go.transform.forward + ", up " + go.transform.up + ", layer " + go.layer;
             if (go.GetComponent<Text>() != null) line += ", text \"" + go.GetComponent<Text>().text + "\"";
             if (go.GetComponent<Image>() != null) line += ", fill " + go.GetComponent<Image>().fillAmount.ToString("F2", CultureInfo.InvariantCulture) + ", alpha " + go.GetComponent<Image>().color.a.ToString("F2", CultureInfo.InvariantCulture);
             if (go.GetComponent<GUITexture>() != null) line += ", alpha " + go.GetComponent<GUITexture>().color.a.ToString("F2", CultureInfo.InvariantCulture);
+            Animation anim = go.GetComponent<Animation>();
+            if (anim == null && go.transform.childCount > 0) anim = go.transform.GetChild(0).GetComponent<Animation>();
+            if (anim != null) line += ", clips playing [" + string.Join(", ", anim.PlayingClips) + "]";
+            AudioSource audio = go.GetComponent<AudioSource>();
+            if (audio != null) line += ", volume " + audio.volume.ToString("F2", CultureInfo.InvariantCulture) + ", pitch " + audio.pitch.ToString("F2", CultureInfo.InvariantCulture) + ", sound playing " + audio.isPlaying;
             Console.WriteLine(line);
             return;
         }

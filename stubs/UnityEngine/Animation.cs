@@ -29,6 +29,9 @@ namespace UnityEngine
             states.Add(new AnimationState { name = clipName, length = length, wrapMode = mode });
         }
 
+        /// <summary>Host part: the names of the states that are playing.</summary>
+        public string[] PlayingClips { get { return states.FindAll(s => s.enabled).ConvertAll(s => s.name).ToArray(); } }
+
         public AnimationState this[string stateName] { get { return states.Find(s => s.name == stateName); } }
 
         public bool IsPlaying(string stateName) { AnimationState s = this[stateName]; return s != null && s.enabled; }

@@ -61,8 +61,18 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(sceneBuildIndex); }
-        public static void LoadScene(string sceneName) { Engine.LoadScene(Engine.scenes.FindIndex(s => s.Key == sceneName)); }
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            if (sceneBuildIndex >= 0 && sceneBuildIndex < Engine.scenes.Count) Engine.LoadScene(sceneBuildIndex);
+            else Debug.Log("Scene with build index " + sceneBuildIndex + " couldn't be loaded: it is not in the build");
+        }
+
+        public static void LoadScene(string sceneName)
+        {
+            int index = Engine.scenes.FindIndex(s => s.Key == sceneName);
+            if (index >= 0) Engine.LoadScene(index);
+            else Debug.Log("Scene '" + sceneName + "' couldn't be loaded: it is not in the build");
+        }
 
         public static Scene GetActiveScene()
         {
