@@ -227,7 +227,7 @@ public static class Scenes
         Obj("Detector", null, -20, 0).AddComponent<Detector>();
     }
 
-    /// <summary>A square loop of 40 units; the player starts behind its first waypoint, the rivals beside it.</summary>
+    /// <summary>A square loop of 40 units; the player starts behind its first waypoint and the rivals.</summary>
     public static void BikeRace()
     {
         var manager = Obj("RaceManager").AddComponent<GameManager>();
@@ -258,7 +258,7 @@ public static class Scenes
         manager.Fail_Panel = Obj("Fail", canvas.transform, 0, 0, false);
         manager.Pause_Panel = Obj("Pause", canvas.transform, 0, 0, false);
 
-        var player = manager.Player = Obj("PlayerBike", null, 0, -5);
+        var player = manager.Player = Obj("PlayerBike", null, 0, -15);
         player.tag = "Player";
         manager.myAnim = Model(player, "stunt 2", "stunt 3", "stunt 4", "stunt 5");
         for (int i = 0; i < 3; i++) Obj("Part" + i, manager.myAnim.transform, 0, -5);

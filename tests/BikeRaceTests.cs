@@ -91,7 +91,7 @@ public class BikeRaceTests : Play
     {
         Load("bikerace");
         Engine.Run(4);
-        Host.Ride(2.5f);
+        Host.Ride(3.2f);
         Assert.Equal(1, DirectionIndicator.TempPoints);
         Assert.InRange(Indicator.counter, 100f, 110f);
         Assert.True(Find("FinishLine0").activeSelf);
