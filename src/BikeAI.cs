@@ -609,8 +609,7 @@ public class BikeAI : MonoBehaviour {
             transform.position = Vector3.MoveTowards(transform.position, waypoints[currPt].transform.position, Time.deltaTime * speed);
         }
 
-        // Returns to the boost animation one frame after a right-turn recover starts. Left-turn
-        // exit does not set this flag.
+        // Returns to the boost animation one frame after a right- or left-turn recover starts.
         if (normalizeAnim){
             _anim.CrossFade("boost");
             normalizeAnim = false;
@@ -640,16 +639,18 @@ public class BikeAI : MonoBehaviour {
         else if (coll.gameObject.tag == "L_turn")
         {
             _anim.CrossFade("Left_H_Recover");
+            normalizeAnim = true;
         }
 
     }
 
     /// <summary>
     /// Each point of damage drains 1% of the bar, which assumes health starts at 100. Hits after
-    /// death still call Destroy again, but the object is already queued for removal.
+    /// death are ignored, so the bike explodes once.
     /// </summary>
     public void Damage(int damage)
     {
+        if (health <= 0) return;
         healthBar.fillAmount -= (damage / 100f);
         health -= damage;
         if (health <= 0)

@@ -32,17 +32,17 @@ public class BikeDetector : MonoBehaviour {
         if (Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 0.35f, transform.position.z), forward, out hit, 5,73728))
         {                    
             // The side rays start at origSideRay and check half a unit with their own mask. A left
-            // hit moves the bike toward −X.
+            // hit moves the bike toward +X, away from it.
             if (Physics.Raycast(origSideRay.transform.position, leftSide, out hit, 0.5f, 32768))
             {
                 print("extreme left side");
-                transform.position = new Vector3(transform.position.x - 0.1f, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
                 Debug.DrawRay(origSideRay.transform.position, leftSide * 0.5f, Color.green);
             }
             else if (Physics.Raycast(origSideRay.transform.position, rightSide, out hit, 0.5f, 32768))
             {
                 print("extreme right side");
-                transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x - 0.1f, transform.position.y, transform.position.z);
                 Debug.DrawRay(origSideRay.transform.position, rightSide * 0.5f, Color.green);
             }
             else
@@ -64,13 +64,13 @@ public class BikeDetector : MonoBehaviour {
             if (Physics.Raycast(origSideRay.transform.position, leftSide, out hit, 0.5f, 32768))
             {
                 print("extreme left side");
-                transform.position = new Vector3(transform.position.x - 0.1f, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
                 Debug.DrawRay(origSideRay.transform.position, leftSide * 0.5f, Color.green);
             }
             else if (Physics.Raycast(origSideRay.transform.position, rightSide, out hit, 0.5f, 32768))
             {
                 print("extreme right side");
-                transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x - 0.1f, transform.position.y, transform.position.z);
                 Debug.DrawRay(origSideRay.transform.position, rightSide * 0.5f, Color.green);
             }
             else
@@ -86,24 +86,24 @@ public class BikeDetector : MonoBehaviour {
             GetComponent<BikeAI>().enabled = true;            
             Debug.DrawRay(new Vector3(transform.position.x, transform.position.y + 0.35f, transform.position.z), SpreadAngle * forward * 5, Color.blue);
         }
-        // When no side ray hits, this ray shifts toward −X, while the other two shift toward +X.
+        // When no side ray hits, this ray shifts toward +X, as the other two do.
         if (Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 0.35f, transform.position.z), SpreadAngle2 * forward, out hit, 5, 73728))
         {            
             if (Physics.Raycast(origSideRay.transform.position, leftSide, out hit, 0.5f, 32768))
             {
                 print("extreme left side");
-                transform.position = new Vector3(transform.position.x - 0.1f, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
                 Debug.DrawRay(origSideRay.transform.position, leftSide * 0.5f, Color.green);
             }
             else if (Physics.Raycast(origSideRay.transform.position, rightSide, out hit, 0.5f, 32768))
             {
                 print("extreme right side");
-                transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x - 0.1f, transform.position.y, transform.position.z);
                 Debug.DrawRay(origSideRay.transform.position, rightSide * 0.5f, Color.green);
             }
             else
             {
-                transform.position = new Vector3(transform.position.x - 0.1f, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
             }            
             Debug.DrawRay(new Vector3(transform.position.x, transform.position.y + 0.35f, transform.position.z), SpreadAngle2 * forward * 5, Color.red);
         }

@@ -124,6 +124,8 @@ void Update () {
     /// </summary>
     public void Damage(int damage)
     {
+        // A destroyed car ignores further hits, so it explodes once.
+        if (health <= 0) return;
         health -= damage;
         healthBar.fillAmount -= damage / 100f;
         if (health <= 0)
@@ -173,7 +175,7 @@ void Update () {
     /// </summary>
     void OnDisable()
     {
-        if (GameManager.activeSelf == true) {
+        if (GameManager != null && GameManager.activeSelf == true) {
             if (GameManager.GetComponent<RallyGameManager> ().EnemyList.Contains (gameObject)) {
                 print ("car removed");
                 GameManager.GetComponent<RallyGameManager> ().EnemyList.Remove (gameObject);

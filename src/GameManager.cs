@@ -86,12 +86,12 @@ public class GameManager : MonoBehaviour
         int enemyLapses = Mathf.Max(_GameData.ELapses_Bike1, _GameData.ELapses_Bike2, _GameData.ELapses_Bike3, _GameData.ELapses_Bike4);
 
         // LevelNo doubles as the number of laps needed to win; a tie in laps gives neither a win
-        // nor a loss.
+        // nor a loss, and once the player has won, rivals that finish later do not fail the race.
         if ((_GameData.PLapses >= _GameData.LevelNo) && (enemyLapses < _GameData.PLapses) && !_isComplete)
         {
             StartCoroutine(Complete());
         }
-        else if ((enemyLapses >= _GameData.LevelNo) && (_GameData.PLapses < enemyLapses) && !_isFail)
+        else if ((enemyLapses >= _GameData.LevelNo) && (_GameData.PLapses < enemyLapses) && !_isFail && !_isComplete)
         {
 
             Fail();
@@ -138,8 +138,8 @@ public class GameManager : MonoBehaviour
         Player.GetComponent<AudioSource>().enabled = false;
         Player.transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
         Complete_Panel.SetActive(true);
-        // Unlocks the next level, 10 s after the win.
-        PlayerPrefs.SetInt("Levels", _GameData.LevelNo + 1);
+        // Unlocks the next level, 10 s after the win; replaying an earlier level never lowers it.
+        PlayerPrefs.SetInt("Levels", Mathf.Max(PlayerPrefs.GetInt("Levels"), _GameData.LevelNo + 1));
     }
 
     void Fail()

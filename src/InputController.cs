@@ -9,6 +9,7 @@ using System.Collections;
 public class InputController : MonoBehaviour
 {
     float speed;
+    int bursts;
     public GameObject Bike;
     
     // Use this for initialization
@@ -25,16 +26,16 @@ public class InputController : MonoBehaviour
     }
 
     /// <summary>
-    /// Doubles the current speed for 2 seconds and then restores the saved value. For example, -25
-    /// flipped to 25 runs at 50, then returns to 25.
+    /// Doubles the current speed for 2 seconds and then halves it back. For example, -25 flipped to
+    /// 25 runs at 50, then returns to 25. A swipe during a burst keeps it doubled until 2 seconds
+    /// after the last swipe, so overlapping bursts never double it twice.
     /// </summary>
     IEnumerator speedUp()
     {
         
-            float temp = speed;
-            speed *= 2.0f;
+            if (bursts++ == 0) speed *= 2.0f;
             yield return new WaitForSeconds(2f);
-            speed = temp;
+            if (--bursts == 0) speed /= 2.0f;
       
     }
 

@@ -177,6 +177,8 @@ public class JeepAI : MonoBehaviour
     // events
     public void Damage(int damage)
     {
+        // A destroyed jeep ignores further hits, so it explodes once.
+        if (health <= 0) return;
         health -= damage;
         // The fill drops by damage/100, so 25 damage takes 0.25 off the bar.
         healthBar.fillAmount -= ((float)damage/100);

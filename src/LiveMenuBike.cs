@@ -39,8 +39,8 @@ public class LiveMenuBike : MonoBehaviour
 		//position change
 		transform.position = Vector3.MoveTowards(transform.position, waypoints[currPt].transform.position, Time.deltaTime * 5);
 
-		// Restarts the stunt chain once no stunt clip is playing, such as after a turn clip.
-		if(!_anim.IsPlaying("stunt 2") && !_anim.IsPlaying("stunt 3") && !_anim.IsPlaying("stunt 4") && !_anim.IsPlaying("stunt 5") )
+		// Restarts the stunt chain once no stunt or turn clip is playing, such as after a turn clip.
+		if(!_anim.IsPlaying("stunt 2") && !_anim.IsPlaying("stunt 3") && !_anim.IsPlaying("stunt 4") && !_anim.IsPlaying("stunt 5") && !_anim.IsPlaying("Left_H_DownT") && !_anim.IsPlaying("Right_H_DownT") && !_anim.IsPlaying("Left_H_Recover") && !_anim.IsPlaying("Right_H_Recover"))
 		{
 			_anim.CrossFade("stunt 2");
 		}

@@ -791,9 +791,9 @@ public class RallyGameManager : MonoBehaviour
         if (Player != null)
         {
             Player.transform.FindChild("Shooter").FindChild("FPSmain").FindChild("Weapon1").GetComponent<Gun>().enabled = false;
+            Player.transform.FindChild("Shooter").GetComponent<FPSInputController>().enabled = false;
+            Player.transform.FindChild("Shooter").GetComponent<FPSInputControllerMobile>().enabled = false;
         }
-        Player.transform.FindChild("Shooter").GetComponent<FPSInputController>().enabled = false;
-        Player.transform.FindChild("Shooter").GetComponent<FPSInputControllerMobile>().enabled = false;
         yield return new WaitForSeconds(1f);
         isGameOver = true;
 
@@ -805,8 +805,8 @@ public class RallyGameManager : MonoBehaviour
 
         if (mode.Equals("complete"))
         {
-			// Stores the next level number as the unlocked level.
-			PlayerPrefs.SetInt("Levels",_gameData.LevelNo+1);
+			// Stores the next level number as the unlocked level, unless a higher one is stored.
+			PlayerPrefs.SetInt("Levels",Mathf.Max(PlayerPrefs.GetInt("Levels"),_gameData.LevelNo+1));
 			if (_gameData.LevelNo == 9)
 			{
 				foreach (GameObject go in _dataContainer.uselessBtns) {

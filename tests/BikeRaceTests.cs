@@ -31,13 +31,22 @@ public class BikeRaceTests : Play
         Engine.Run(4);
         Host.Ride(12);
         Assert.True(GameManager._isComplete);
+        Scenes.Data.ELapses_Bike1 = 2;
         Assert.True(Find("PlayerBike").GetComponent<SWS.splineMove>().enabled);
         Assert.False(Find("PlayerBike").GetComponent<BikeControl>().enabled);
         var stunts = Find("PlayerBike").transform.GetChild(0).GetComponent<Animation>();
         foreach (string stunt in new[] { "stunt 3", "stunt 4", "stunt 5", "stunt 2" }) RunUntil(() => stunts.IsPlaying(stunt), 2.1f);
         Assert.False(Find("Complete").activeSelf);
         RunUntil(() => Find("Complete").activeSelf, 2.5f);
+        Assert.False(Find("Fail").activeSelf);
         Assert.Equal(2, PlayerPrefs.GetInt("Levels"));
+
+        PlayerPrefs.SetInt("Levels", 5);
+        Load("bikerace");
+        Engine.Run(4);
+        Host.Ride(12);
+        RunUntil(() => Find("Complete").activeSelf, 10.5f);
+        Assert.Equal(5, PlayerPrefs.GetInt("Levels"));
     }
 
     [Fact]

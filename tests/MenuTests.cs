@@ -17,8 +17,12 @@ public class MenuTests : Play
         RunUntil(() => anim.IsPlaying("stunt 3"), 2.1f);
         Assert.InRange(bike.position.z, 9.5f, 10.5f);
         RunUntil(() => anim.IsPlaying("Left_H_DownT"), 1);
-        Engine.Step();
-        Assert.True(anim.IsPlaying("stunt 2"));
+        Engine.Run(0.4f);
+        Assert.True(anim.IsPlaying("Left_H_DownT"));
+        RunUntil(() => anim.IsPlaying("Left_H_Recover"), 0.3f);
+        Engine.Run(0.4f);
+        Assert.True(anim.IsPlaying("Left_H_Recover"));
+        RunUntil(() => anim.IsPlaying("stunt 2"), 0.2f);
         RunUntil(() => bike.position.x > 19.5f && bike.position.z < 0.5f, 10);
         RunUntil(() => bike.position.x < 0.5f && bike.position.z > 1f, 6);
     }
@@ -60,6 +64,11 @@ public class MenuTests : Play
         Assert.Equal(0.5f, Turn(), 3);
         Host.Swipe("right");
         Assert.Equal(-1f, Turn(), 3);
+        Engine.Run(1);
+        Host.Swipe("left");
+        Assert.Equal(1f, Turn(), 3);
+        Engine.Run(3);
+        Assert.Equal(0.5f, Turn(), 3);
     }
 
     [Fact]

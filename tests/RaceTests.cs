@@ -127,6 +127,15 @@ public class RaceTests : Play
         string log = Log(() => RunUntil(() => bike.position.z > 44f, 15));
         Assert.Contains("extreme left side", log);
         Assert.NotEqual(-5f, bike.position.x);
+
+        Engine.Reset();
+        Scenes.Register();
+        Load("race", 3);
+        Find("SideWall").SetActive(false);
+        Find("Obstacle").transform.position = new Vector3(-5.45f, 0, 45);
+        bike = Find("Bike1").transform;
+        RunUntil(() => bike.position.z > 43f, 15);
+        Assert.True(bike.position.x > -4.9f);
     }
 
     [Fact]
@@ -274,6 +283,7 @@ public class RaceTests : Play
             Engine.Reset();
             Scenes.Register();
             Load("race", 1);
+            PlayerPrefs.SetInt("Levels", 3);
             Engine.Run(5);
             Scenes.Data.PLapses = losePlayer ? 0 : 1;
             if (killJeep) Find("Jeep0").SetActive(false);
@@ -284,6 +294,7 @@ public class RaceTests : Play
         Assert.True(Find("Fail").activeSelf && !Find("Complete").activeSelf);
         Finish(true, false);
         Assert.True(Find("Complete").activeSelf && !Find("Fail").activeSelf);
+        Assert.Equal(3, PlayerPrefs.GetInt("Levels"));
         Finish(false, true);
         Assert.True(Find("Fail").activeSelf);
     }
