@@ -150,7 +150,7 @@ void Update () {
     {
         GameObject soundobj = new GameObject("explosion");
         soundobj.transform.position = transform.position;
-        AudioSource source = soundobj.AddComponent<AudioSource>() as AudioSource;
+        AudioSource source = soundobj.AddComponent<AudioSource>();
         if (type == 1f) {
             source.rolloffMode = AudioRolloffMode.Linear;
 

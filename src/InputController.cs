@@ -18,7 +18,7 @@ public class InputController : MonoBehaviour
         // Spin rate is in degrees per second about world up, and the sign sets the direction.
         speed = -25.0f;
 
-        SwipeManager swipeManager = (SwipeManager)GetComponent<SwipeManager>();
+        SwipeManager swipeManager = GetComponent<SwipeManager>();
 
         // Subscribe handlers
         swipeManager.onSwipe += HandleSwipe;

@@ -34,7 +34,7 @@ public class LevelFade : MonoBehaviour
         // GUITexture positions are in viewport units, so 0.5, 0.5 centres it. z of 1000 sorts it
         // above GUI elements with lower z.
         LevelLoadFadeobj.transform.position = new Vector3(0.5f, 0.5f, 1000);
-        LevelLoadFadeobj.GetComponent<GUITexture>().texture = fadeTexture as Texture;
+        LevelLoadFadeobj.GetComponent<GUITexture>().texture = fadeTexture;
 
         // Keeps the texture alive across the scene reload.
         DontDestroyOnLoad(fadeTexture);
