@@ -699,7 +699,7 @@ public class BikeAI : MonoBehaviour {
     /// </summary>
     void OnDisable()
     {
-        if ((GameManager != null && GameManager.activeSelf && GameManager.activeSelf) && GameManager.GetComponent<RallyGameManager>().EnemyList.Contains(gameObject))
+        if (GameManager != null && GameManager.activeSelf && GameManager.GetComponent<RallyGameManager>().EnemyList.Contains(gameObject))
         {
             GameManager.GetComponent<RallyGameManager>().EnemyList.Remove(gameObject);
             GameManager.GetComponent<RallyGameManager>()._dataContainer.bikeCounter--;

@@ -94,7 +94,7 @@ public class JeepAI : MonoBehaviour
     void RacingPosCalc(int LapCount, int waypointCount, float distanceToPreviousWaypoint)
     {
 
-        counter = (LapCount * 1000) + (+TempPoints * 100) + (distanceToPreviousWaypoint);
+        counter = (LapCount * 1000) + (TempPoints * 100) + distanceToPreviousWaypoint;
     }
 
     // Update is called once per frame
