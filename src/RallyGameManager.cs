@@ -512,7 +512,7 @@ public class RallyGameManager : MonoBehaviour
         {
             Time.timeScale = 0f;
             Silence();
-            UnityEngine.AudioListener.volume = 0.0f;
+            AudioListener.volume = 0.0f;
 
             guiControls.SetActive(false);
 
@@ -537,7 +537,7 @@ public class RallyGameManager : MonoBehaviour
                 {
                     isHealthStoreOpen = true;
                     Time.timeScale = 0f;
-                    UnityEngine.AudioListener.volume = 0.0f;
+                    AudioListener.volume = 0.0f;
 
                     guiControls.SetActive(false);
 
@@ -584,7 +584,7 @@ public class RallyGameManager : MonoBehaviour
                 // would never end at 0.
                 Time.timeScale = 1f;
                 UnSilence();
-                UnityEngine.AudioListener.volume = 1f;
+                AudioListener.volume = 1f;
 
                 // Leaving the store still without ammo ends the race as a loss.
                 if(_dataContainer.bulletCount <= 0 )
@@ -612,7 +612,7 @@ public class RallyGameManager : MonoBehaviour
 
                 Time.timeScale = 1f;
                 UnSilence();
-                UnityEngine.AudioListener.volume = 1f;
+                AudioListener.volume = 1f;
 
                 // As with the ammo store, leaving with no health left is a loss, and timeScale was
                 // restored above so Complete can run.
@@ -657,7 +657,7 @@ public class RallyGameManager : MonoBehaviour
                 // Stops game time and audio. resume undoes each of these and takes the volume from
                 // the saved sound setting.
                 Time.timeScale = 0.0f;
-                UnityEngine.AudioListener.volume = 0.0f;
+                AudioListener.volume = 0.0f;
                 Silence();
                 _dataContainer.pause.SetActive(true);
                 Player.transform.FindChild("Shooter").FindChild("FPSmain").FindChild("Weapon1").GetComponent<Gun>().enabled = false;
@@ -787,7 +787,7 @@ public class RallyGameManager : MonoBehaviour
     IEnumerator Complete(string mode)
     {
 		guiControls.SetActive (false);
-        UnityEngine.AudioListener.volume = 0.0f;
+        AudioListener.volume = 0.0f;
         if (Player != null)
         {
             Player.transform.FindChild("Shooter").FindChild("FPSmain").FindChild("Weapon1").GetComponent<Gun>().enabled = false;
@@ -837,7 +837,7 @@ public class RallyGameManager : MonoBehaviour
     public void RegainLife()
     {
         Time.timeScale = 1f;
-        UnityEngine.AudioListener.volume = 1f;
+        AudioListener.volume = 1f;
 
         foreach (GameObject hs in _dataContainer.healthStore)
         {
@@ -848,7 +848,7 @@ public class RallyGameManager : MonoBehaviour
         Player.GetComponent<HeliMovement>().health = 50f;
         Player.transform.FindChild("Shooter").GetComponent<FPSInputControllerMobile>().enabled = true;
 
-        GameObject.FindGameObjectWithTag("canvas").transform.FindChild("Control").transform.FindChild("power").GetComponent<Image>().fillAmount = 0.5f;
+        GameObject.FindGameObjectWithTag("canvas").transform.FindChild("Control").FindChild("power").GetComponent<Image>().fillAmount = 0.5f;
 
         isHealthStoreOpen = false;
 
