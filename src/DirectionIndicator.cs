@@ -40,9 +40,9 @@ public class DirectionIndicator : MonoBehaviour
 	/// </summary>
 	void OnDisable ()
 	{
-		MissileBehaviour[] child = FindObjectsOfType (typeof(MissileBehaviour)) as MissileBehaviour[];
-		if (child.Length > 0) {
-			foreach (MissileBehaviour missile in child) {
+		MissileBehaviour[] missiles = FindObjectsOfType (typeof(MissileBehaviour)) as MissileBehaviour[];
+		if (missiles.Length > 0) {
+			foreach (MissileBehaviour missile in missiles) {
 				if (missile._missileType == MissileBehaviour.MissileType.BikeMissile) {
 					Destroy (missile.gameObject);
 				}
